@@ -88,7 +88,7 @@ namespace TestConnexionJALRATO
             try
             {
                 // Affichage de la table de connexion
-                var formConnexion = new FormConnexion(this.radioButtonSQLAzure.Checked ? FormConnexion.TypeConnexion.SQLAzure : FormConnexion.TypeConnexion.ObjetsMetiers, this.cheminJournal);
+                var formConnexion = new FormConnexion(this.radioButtonSQLAzure.Checked ? FormConnexion.TypeConnexion.SQLAzure : FormConnexion.TypeConnexion.ObjetsMetiersJALRATO, this.cheminJournal);
                 // ShowDialog blocks until the test window closes; the form is not disposed
                 // afterwards.
                 formConnexion.ShowDialog();
