@@ -29,7 +29,7 @@ namespace TestConnexionJALRATO
 		public static string GetAdresseIPPublique()
 		{
 			IPAddress adresseIP;
-			var adresseIP2 = new WebClient().DownloadString( "http://api.ipify.org" ).Replace( @"\r\n", "" ).Replace( @"\n", "" ).Trim();
+			var adresseIP2 = new WebClient().DownloadString( Properties.Settings.Default.ServiceIPPublique ).Replace( @"\r\n", "" ).Replace( @"\n", "" ).Trim();
 
 			if( IPAddress.TryParse( adresseIP2, out adresseIP ) )
 			{

@@ -88,5 +88,16 @@ namespace TestConnexionJALRATO.Properties
 				this[ "SageID" ] = ( value );
 			}
 		}
+
+		[global::System.Configuration.ApplicationScopedSettingAttribute()]
+		[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+		[global::System.Configuration.DefaultSettingValueAttribute( "http://api.ipify.org" )]
+		public string ServiceIPPublique
+		{
+			get
+			{
+				return ( (string)( this[ "ServiceIPPublique" ] ) );
+			}
+		}
 	}
 }
