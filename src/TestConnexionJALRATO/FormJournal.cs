@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
@@ -9,7 +8,6 @@ namespace TestConnexionJALRATO
 	{
 		#region Champs
 
-		private IContainer components;
 		private TextBox textBoxJournal;
 
 		#endregion
@@ -26,18 +24,6 @@ namespace TestConnexionJALRATO
 		}
 
 		#region Code généré par le Concepteur Windows Form
-
-		/// <summary>
-		/// Nettoyage des ressources utilisées.
-		/// </summary>
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing && ( components != null ) )
-			{
-				components.Dispose();
-			}
-			base.Dispose( disposing );
-		}
 
 		private void InitializeComponent()
 		{
