@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Data.SqlClient;
+using System.Text;
 
 namespace TestConnexionJALRATO
 {
@@ -124,10 +126,14 @@ namespace TestConnexionJALRATO
                 mdp = new string('*', mdp.Length);
             }
 
-            // Values are concatenated without escaping, so a ';' or '=' inside any argument would
-            // split or add keywords in the string. Port 1433 is fixed and Encrypt=True requires
-            // TLS.
-            return "Server=tcp:" + serveurAzure + ",1433;Database=" + baseAzure + ";User ID=" + utilisateur + ";Password=" + mdp + ";Trusted_Connection=False;Encrypt=True;";
+            // Each value is quoted by AppendKeyValuePair when needed, so a ';' or '=' inside an
+            // argument stays in its value. Port 1433 is fixed and Encrypt=True requires TLS.
+            var chaine = new StringBuilder();
+            DbConnectionStringBuilder.AppendKeyValuePair(chaine, "Server", "tcp:" + serveurAzure + ",1433");
+            DbConnectionStringBuilder.AppendKeyValuePair(chaine, "Database", baseAzure);
+            DbConnectionStringBuilder.AppendKeyValuePair(chaine, "User ID", utilisateur);
+            DbConnectionStringBuilder.AppendKeyValuePair(chaine, "Password", mdp);
+            return chaine + ";Trusted_Connection=False;Encrypt=True;";
         }
     }
 }

@@ -28,6 +28,7 @@ namespace TestConnexionJALRATO
 		private RadioButton radioButtonBaseComptable;
 		private RadioButton radioButtonBaseCommerciale;
 		private Label labelBase;
+		private ToolTip toolTip;
 
 		#endregion
 
@@ -378,12 +379,11 @@ namespace TestConnexionJALRATO
 		}
 
 		/// <summary>
-		/// A new balloon is created on every hover and disappears after 1500 ms.
+		/// The form's single balloon is shown on every hover and disappears after 1500 ms.
 		/// </summary>
 		private void AfficheTips( object sender, string texte )
 		{
-			var toolTip = new ToolTip { IsBalloon = true };
-			toolTip.Show( "Exemple : " + texte, (IWin32Window)sender, 200, -45, 1500 );
+			this.toolTip.Show( "Exemple : " + texte, (IWin32Window)sender, 200, -45, 1500 );
 		}
 
 		#endregion
@@ -404,6 +404,7 @@ namespace TestConnexionJALRATO
 
 		private void InitializeComponent()
 		{
+			this.components = new System.ComponentModel.Container();
 			this.labelServeur = new System.Windows.Forms.Label();
 			this.textBoxServeur = new System.Windows.Forms.TextBox();
 			this.textBoxBaseDeDonnees = new System.Windows.Forms.TextBox();
@@ -418,6 +419,7 @@ namespace TestConnexionJALRATO
 			this.radioButtonBaseComptable = new System.Windows.Forms.RadioButton();
 			this.radioButtonBaseCommerciale = new System.Windows.Forms.RadioButton();
 			this.labelBase = new System.Windows.Forms.Label();
+			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.SuspendLayout();
 			// 
 			// labelServeur
@@ -547,6 +549,10 @@ namespace TestConnexionJALRATO
 			this.labelBase.TabIndex = 13;
 			this.labelBase.Text = "Base";
 			this.labelBase.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
+			// 
+			// toolTip
+			// 
+			this.toolTip.IsBalloon = true;
 			// 
 			// FormConnexion
 			// 

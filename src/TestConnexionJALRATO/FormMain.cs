@@ -89,9 +89,10 @@ namespace TestConnexionJALRATO
             {
                 // Affichage de la table de connexion
                 var formConnexion = new FormConnexion(this.radioButtonSQLAzure.Checked ? FormConnexion.TypeConnexion.SQLAzure : FormConnexion.TypeConnexion.ObjetsMetiersJALRATO, this.cheminJournal);
-                // ShowDialog blocks until the test window closes; the form is not disposed
+                // ShowDialog blocks until the test window closes; the form is disposed
                 // afterwards.
                 formConnexion.ShowDialog();
+                formConnexion.Dispose();
             }
             catch (Exception ex)
             {
@@ -112,6 +113,7 @@ namespace TestConnexionJALRATO
                 // The log path is added to the title so the user can see which file is being read.
                 formJournal.Text += " [" + this.cheminJournal + "]";
                 formJournal.ShowDialog();
+                formJournal.Dispose();
             }
             catch (Exception ex)
             {

@@ -41,6 +41,15 @@ namespace TestConnexionJALRATO.Tests
 				ConnexionSQL( "MotDePasse_demo" ).ChaineConnexionMdpCrypte );
 		}
 
+		[Fact]
+		public void ChaineConnexionGardeLeMotDePasseAvecSeparateurs()
+		{
+			var chaine = new SqlConnectionStringBuilder( ConnexionSQL( "Mot;De=passe" ).SqlConnection.ConnectionString );
+
+			Assert.Equal( "Mot;De=passe", chaine.Password );
+			Assert.True( chaine.Encrypt );
+		}
+
 		[Theory]
 		[InlineData( "0", "Base comptable ouverte avec succès avec les Objets Métiers v. " )]
 		[InlineData( "1", "Base commerciale ouverte avec succès avec les Objets Métiers v. " )]
