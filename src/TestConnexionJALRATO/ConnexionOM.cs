@@ -96,12 +96,12 @@ namespace TestConnexionJALRATO
                 if (Connexion())
                 {
                     // Return version message for openned company
-                    if (this.om_Base as Objets100cLib.BSCPTAApplication100c is Objets100cLib.BSCPTAApplication100c company)
+                    if (this.om_Base is Objets100cLib.BSCPTAApplication100c company)
                     {
                         // The version is read while the base is still open, before Deconnexion.
                         message = "Base comptable ouverte avec succès avec les Objets Métiers v. " + company.Licence.Version + " !";
                     }
-                    else if (this.om_Base as Objets100cLib.BSCIALApplication100c is Objets100cLib.BSCIALApplication100c customerAndSupplier)
+                    else if (this.om_Base is Objets100cLib.BSCIALApplication100c customerAndSupplier)
                     {
                         message = "Base commerciale ouverte avec succès avec les Objets Métiers v. " + customerAndSupplier.Licence.Version + " !";
                     }
