@@ -237,7 +237,7 @@ namespace TestConnexionJALRATO
 						// The first element is "0" for the accounting base and "1" for the sales
 						// base, read from the radio buttons.
 						var connexionOM = new ConnexionOM( new string[] {
-							( !radioButtonBaseComptable.Checked ? 1 : 0 ).ToString(),
+							( (int)( !radioButtonBaseComptable.Checked ? ConnexionOM.TypeBase.Commerciale : ConnexionOM.TypeBase.Comptable ) ).ToString(),
 							textBoxServeur.Text,
 							textBoxBaseDeDonnees.Text,
 							textBoxSociete.Text,
