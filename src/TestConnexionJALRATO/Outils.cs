@@ -29,9 +29,9 @@ namespace TestConnexionJALRATO
 		public static string GetAdresseIPPublique()
 		{
 			IPAddress adresseIP;
-			var adresseIP2 = new WebClient().DownloadString( Properties.Settings.Default.ServiceIPPublique ).Replace( @"\r\n", "" ).Replace( @"\n", "" ).Trim();
+			var reponse = new WebClient().DownloadString( Properties.Settings.Default.ServiceIPPublique ).Replace( @"\r\n", "" ).Replace( @"\n", "" ).Trim();
 
-			if( IPAddress.TryParse( adresseIP2, out adresseIP ) )
+			if( IPAddress.TryParse( reponse, out adresseIP ) )
 			{
 				return adresseIP.ToString();
 			}
